@@ -28,7 +28,7 @@ public class UIRoot : MonoBehaviour
             UIPackage.AddPackage("UI/db");
             MonoSingleton<Conf>.instance.panel = gameObject.GetComponent<UIPanel>();
             MonoSingleton<Conf>.instance.panel.packageName = "db";
-            MonoSingleton<Conf>.instance.panel.componentName = "db_Comp";
+            MonoSingleton<Conf>.instance.panel.componentName = "LaunchPage_Comp";
             MonoSingleton<Conf>.instance.panel.CreateUI();
             MonoSingleton<Conf>.instance.com = MonoSingleton<Conf>.instance.panel.ui;
             MonoSingleton<Conf>.instance.Joystick = m_Joystick;

@@ -25,7 +25,7 @@ namespace dbUI.db
         }
         IEnumerator SkipWaitTimer()
         {
-            // The launch page is shown for four seconds before the main menu replaces it.
+            // The launch page is shown for four seconds before the ad page replaces it.
             yield return new WaitForSeconds(4);
             Dispose();
             Conf.instance.panel.packageName = "db";

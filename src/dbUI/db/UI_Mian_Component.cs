@@ -115,7 +115,7 @@ namespace dbUI.db
         }
         void PreviewonClick(EventContext context)
         {
-            Conf.instance._interfaceSwitch = Conf.InterfaceSwitch.preview;
+            Conf.instance._interfaceSwitch = Conf.InterfaceSwitch.llq;
             Conf.instance.panel.packageName = "db";
             Conf.instance.panel.componentName = "Scan_Component";
             Conf.instance.panel.CreateUI();
