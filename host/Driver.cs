@@ -90,9 +90,12 @@ namespace Host
             Input.touches.Clear();
         }
 
-        /// <summary>The topmost visible live UI object of that name.</summary>
+        /// <summary>The topmost visible live UI object of that name; "LIST[i]" is item i of that list.</summary>
         public static GObject Find(string name)
         {
+            var m = System.Text.RegularExpressions.Regex.Match(name, @"^(.+)\[(\d+)\]$");
+            if (m.Success)
+                return Find(m.Groups[1].Value) is GList list && int.Parse(m.Groups[2].Value) < list.numChildren ? list.GetChildAt(int.Parse(m.Groups[2].Value)) : null;
             GObject found = null;
             void Walk(GObject o)
             {

@@ -132,7 +132,7 @@ namespace IxsaLin
             {
                 // The folder is joined to the name directly, so path must end with a slash:
                 // "Prefab/ProductPrefab/" + "X" loads "Prefab/ProductPrefab/X" from Resources.
-                ResAddModel(_name, path + _name, null, null);
+                ResAddModel(_name, path + _name, parents, null);
             }
         }
         /// <summary>
@@ -198,9 +198,8 @@ namespace IxsaLin
             {
                 KeyValuePair<GameObject, string> pair = _AllLoadedModel.FirstOrDefault(q => q.Value == _name);
                 GameObject obj = pair.Key;
-                // The entry stays with a null name rather than being removed. ContainsValue then
-                // no longer finds the name, so it can be shown again.
-                _AllLoadedModel[obj] = null;
+                // The entry is removed, so the name can be shown again.
+                _AllLoadedModel.Remove(obj);
                 UnityEngine.Object.Destroy(obj);
                 Resources.UnloadUnusedAssets();
             }
