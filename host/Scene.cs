@@ -53,7 +53,7 @@ namespace Host
             frame.transform.parent = plane.transform;
             var render = new GameObject("RenderCamera");
             render.transform.parent = plane.transform;
-            render.AddComponent<Camera>().targetTexture = new RenderTexture(256, 256, 24);
+            render.AddComponent<Camera>().targetTexture = new RenderTexture(256, 256, 24) { name = "PageCapture" };
             s.getTexture = plane.AddComponent<GetTexture>();
             s.getTexture._targetObj = frame;
             s.getTexture.Sp_Green = new Material { name = "Sp_Green" };
