@@ -31,6 +31,7 @@ public static class ScreenshotManager
         string album = Path.Combine(Application.persistentDataPath, albumName);
         Directory.CreateDirectory(album);
         _GPath = Path.Combine(album, fileName + DateTime.Now.ToString("yyyyMMddHHmmss") + ".png");
+        _texture2D.name = Path.GetFileName(_GPath);
         File.WriteAllBytes(_GPath, _texture2D.EncodeToPNG());
         if (callback)
         {
