@@ -27,10 +27,11 @@ public class AtlasController : MonoSingleton<AtlasController> {
             bool ok = m_ds.Load(path, VuforiaUnity.StorageType.STORAGE_ABSOLUTE);
             if (ok)
             {
-                // The tracker must be stopped before activating a dataset; it stays stopped until
-                // AddDataSet starts it.
+                // The tracker must be stopped before activating a dataset, and is started again
+                // so the dataset's pages can be found.
                 tracker.Stop();
                 tracker.ActivateDataSet(m_ds);
+                tracker.Start();
             }
             StartCoroutine(SetAtlasOn());
         }
