@@ -30,6 +30,8 @@ namespace Tests
             Assert.False(fish.GetComponent<ImageTargetBehaviour>().enabled);
             Assert.NotNull(fish.GetComponent<DefaultTrackableEventHandler>());
             Assert.Same(run.scene.arCam.GetComponent<Camera>(), ScreenshotManager._camera);
+            Assert.NotNull(UI_progress_Component.CreateInstance().m_loding_slider);
+            Assert.NotNull(UI_network_status_Component.CreateInstance().m_t0);
         }
 
         [Fact]

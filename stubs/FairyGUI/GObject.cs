@@ -14,7 +14,7 @@ namespace FairyGUI
     public delegate void ListItemRenderer(int index, GObject item);
     public delegate void TimerCallback(object param);
 
-    public enum RelationType { Left_Left, Center_Center, Size }
+    public enum RelationType { Center_Center, Size }
 
     public class EventContext
     {
@@ -33,7 +33,6 @@ namespace FairyGUI
         public void Add(EventCallback1 callback) => callbacks.Add(callback);
         public void Set(EventCallback0 callback) { callbacks.Clear(); callbacks.Add(callback); }
         public void Set(EventCallback1 callback) { callbacks.Clear(); callbacks.Add(callback); }
-        public bool isEmpty => callbacks.Count == 0;
 
         public void Call(object data = null)
         {
@@ -94,10 +93,8 @@ namespace FairyGUI
         }
 
         public GComponent asCom => this as GComponent;
-        public GButton asButton => this as GButton;
         public GTextField asTextField => this as GTextField;
         public GGraph asGraph => this as GGraph;
-        public GList asList => this as GList;
 
         public void RemoveFromParent() => parent?.RemoveChild(this);
 

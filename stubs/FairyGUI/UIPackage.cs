@@ -15,8 +15,6 @@ namespace FairyGUI.Utils
     {
         public readonly XElement element;
         public XML(XElement element) { this.element = element; }
-        public string name => element.Name.LocalName;
-        public string GetAttribute(string attrName) => (string)element.Attribute(attrName);
     }
 }
 

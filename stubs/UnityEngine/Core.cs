@@ -107,7 +107,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-        public Component GetComponent(Type t) => components.FirstOrDefault(t.IsInstanceOfType);
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Walk(includeInactive).SelectMany(g => g.components.OfType<T>()).ToArray();
 
@@ -187,7 +186,7 @@ namespace UnityEngine
             {
                 if (_enabled == value) return;
                 _enabled = value;
-                if (this is MonoBehaviour mb && gameObject.live) { if (value) mb.Activate(); else mb.Deactivate(false); }
+                if (this is MonoBehaviour mb && gameObject.live) { if (value) mb.Activate(); else mb.Disable(); }
             }
         }
         public bool isActiveAndEnabled => _enabled && gameObject.live;
@@ -204,10 +203,15 @@ namespace UnityEngine
             if (enabled && !onEnabled && gameObject.live && !destroyed) { onEnabled = true; Call("OnEnable"); }
         }
 
-        internal void Deactivate(bool destroying)
+        /// <summary>Disabling a behaviour leaves its coroutines running; deactivating its object stops them.</summary>
+        internal void Disable()
         {
             if (onEnabled) { onEnabled = false; Call("OnDisable"); }
-            if (!enabled && !destroying) return;
+        }
+
+        internal void Deactivate(bool destroying)
+        {
+            Disable();
             StopAllCoroutines();
             if (destroying && awoken) Call("OnDestroy");
         }
@@ -237,8 +241,6 @@ namespace UnityEngine
             return co;
         }
 
-        public void StopCoroutine(Coroutine co) { if (co != null) { co.done = true; coroutines.Remove(co); } }
-
         public void StopAllCoroutines()
         {
             foreach (var co in coroutines) co.done = true;
@@ -246,7 +248,7 @@ namespace UnityEngine
         }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform _parent;
         internal readonly List<Transform> children = new List<Transform>();
@@ -291,8 +293,6 @@ namespace UnityEngine
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 up => rotation * Vector3.up;
         public Vector3 right => rotation * Vector3.right;
-        public int childCount => children.Count;
-        public Transform GetChild(int i) => children[i];
 
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
         {
@@ -300,7 +300,5 @@ namespace UnityEngine
             if (relativeTo == Space.Self) localRotation = localRotation * q;
             else rotation = q * rotation;
         }
-
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
     }
 }

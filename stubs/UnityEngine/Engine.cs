@@ -133,7 +133,6 @@ namespace UnityEngine
         internal static double exact => (double)frameCount / Engine.FramesPerSecond;
         public static float time => (float)exact;
         public static float deltaTime => 1f / Engine.FramesPerSecond;
-        public static float unscaledDeltaTime => deltaTime;
     }
 
     public static class Screen

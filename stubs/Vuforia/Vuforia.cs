@@ -31,7 +31,6 @@ namespace Vuforia
         readonly List<ITrackableEventHandler> handlers = new List<ITrackableEventHandler>();
 
         public void RegisterTrackableEventHandler(ITrackableEventHandler handler) => handlers.Add(handler);
-        public bool UnregisterTrackableEventHandler(ITrackableEventHandler handler) => handlers.Remove(handler);
 
         /// <summary>Only an active, enabled target of an active dataset with the tracker running is seen.</summary>
         public bool IsTrackable => isActiveAndEnabled && dataSet != null && dataSet.active
