@@ -21,7 +21,7 @@ namespace UnityEngine
     public static class Resources
     {
         internal static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
-        public static string root = Path.Combine(AppContext.BaseDirectory, "Resources");
+        static readonly string root = Path.Combine(AppContext.BaseDirectory, "Resources");
 
         /// <summary>The asset at path (no extension) under the Resources folder, or null.</summary>
         public static T Load<T>(string path) where T : Object
@@ -71,7 +71,7 @@ namespace UnityEngine
                     current.transform.SetParent(root.transform, false);
                     continue;
                 }
-                var type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetTypes().FirstOrDefault(t => t.Name == parts[0] && typeof(Component).IsAssignableFrom(t))).FirstOrDefault(t => t != null)
+                var type = typeof(Prefab).Assembly.GetTypes().FirstOrDefault(t => t.Name == parts[0] && typeof(Component).IsAssignableFrom(t))
                     ?? throw new InvalidDataException("prefab " + name + ": no component " + parts[0]);
                 var c = current.AddComponent(type);
                 foreach (var pair in parts.Skip(1).Select(p => p.Split('=', 2)))
