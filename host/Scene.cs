@@ -32,6 +32,8 @@ namespace Host
             Application.persistentDataPath = dataPath;
             Directory.CreateDirectory(dataPath);
             EasyTouch.pick = p => null;
+            ETCInput.SetAxis("Horizontal", 0);
+            ETCInput.SetAxis("Vertical", 0);
 
             var s = new Scene();
             var cam = new GameObject("ARCamera", typeof(Camera)) { tag = "MainCamera" };
