@@ -51,7 +51,6 @@ namespace FairyGUI
     public class GObject
     {
         public string name = "";
-        public string resourceURL;
         public GComponent parent { get; internal set; }
         public float x, y;
         float _width, _height;

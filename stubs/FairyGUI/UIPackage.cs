@@ -69,7 +69,6 @@ namespace FairyGUI
             string url = "ui://" + id + (string)item.Attribute("id");
             UIObjectFactory.extensions.TryGetValue(url, out var type);
             var obj = (GComponent)Activator.CreateInstance(type ?? ((string)item.Attribute("extension") == "Button" ? typeof(GButton) : typeof(GComponent)));
-            obj.resourceURL = url;
             Fill(obj, item);
             obj.ConstructFromXML(new XML(item));
             return obj;

@@ -68,10 +68,9 @@ namespace Vuforia
         internal bool active;
         internal readonly List<TrackableBehaviour> trackables = new List<TrackableBehaviour>();
 
-        /// <summary>Reads a dataset XML and makes one ImageTarget object a target.</summary>
+        /// <summary>Reads a dataset XML at an absolute path and makes an ImageTarget object for each target in it.</summary>
         public bool Load(string path, VuforiaUnity.StorageType storageType)
         {
-            if (storageType != VuforiaUnity.StorageType.STORAGE_ABSOLUTE) path = Path.Combine(Application.streamingAssetsPath, path);
             if (!File.Exists(path)) { Debug.LogError("dataset not found: " + path); return false; }
             foreach (var target in XElement.Load(path).Descendants("ImageTarget"))
             {
