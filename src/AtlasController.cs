@@ -11,7 +11,8 @@ public class AtlasController : MonoSingleton<AtlasController> {
 
     /// <summary>
     /// First call loads and activates the database; later calls ignore path and only restart the
-    /// tracker until DestoryDataSet clears m_ds.
+    /// tracker until DestoryDataSet clears m_ds. A failed load clears m_ds, so the next call tries
+    /// again.
     /// </summary>
     public void GetDataSet(string path)
     {
@@ -32,6 +33,11 @@ public class AtlasController : MonoSingleton<AtlasController> {
                 tracker.Stop();
                 tracker.ActivateDataSet(m_ds);
                 tracker.Start();
+            }
+            else
+            {
+                tracker.DestroyDataSet(m_ds, false);
+                m_ds = null;
             }
             StartCoroutine(SetAtlasOn());
         }
@@ -68,6 +74,7 @@ public class AtlasController : MonoSingleton<AtlasController> {
         for (int i=0;i< list.Count; i++)
         {
             tracker.DeactivateDataSet(list[i]);
+            tracker.DestroyDataSet(list[i], false);
         }
         list.Clear();
         // Cleared so the next GetDataSet loads the database again.

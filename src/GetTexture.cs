@@ -40,6 +40,7 @@ public class GetTexture : MonoSingleton<GetTexture>
     public Material Sp_Green;
     public Material Sp_Red;
 
+    // True while a capture waits, so LateUpdate can still cancel it when the page leaves the frame.
     private bool find;
     public bool isProjection;
 
@@ -73,17 +74,19 @@ public class GetTexture : MonoSingleton<GetTexture>
 
         if (isProjection)
         {
-            if (isTrackingFound)
+            if (isTrackingFound || find)
             {
                 if (CheckInsideScreen())
                 {
-                    StartCoroutine(GetScreenTexture());
+                    if (isTrackingFound) StartCoroutine(GetScreenTexture());
                 }
                 else
                 {
-                    // Leaving the frame cancels a capture that is still waiting. isTrackingFound
-                    // was already cleared, so no capture restarts until tracking is found again.
+                    // Leaving the frame cancels a capture that is still waiting; a new capture
+                    // starts once the tracked page is back inside.
                     StopAllCoroutines();
+                    isTrackingFound = true;
+                    find = false;
                 }
             }
         }
@@ -95,6 +98,7 @@ public class GetTexture : MonoSingleton<GetTexture>
         // while this one waits. It is still false at the report below unless tracking is found
         // again meanwhile.
         isTrackingFound = false;
+        find = true;
         // Trigger autofocus is the fallback when continuous autofocus is refused.
         if (!Vuforia.CameraDevice.Instance.SetFocusMode(
             Vuforia.CameraDevice.FocusMode.FOCUS_MODE_CONTINUOUSAUTO))
@@ -110,6 +114,7 @@ public class GetTexture : MonoSingleton<GetTexture>
         yield return new WaitForEndOfFrame();
         yield return new WaitForEndOfFrame();
         yield return new WaitForEndOfFrame();
+        find = false;
         _targetObj.SetActive(false);
 
         ModelManager.instance.ResShowModelMat(Name, "Prefab/ColARPrefab/", GetRenderTexture(), null);
@@ -129,6 +134,7 @@ public class GetTexture : MonoSingleton<GetTexture>
     public void OnTrackingLost(string _Name)
     {
         isTrackingFound = false;
+        find = false;
         Name = _Name;
         _targetObj.SetActive(false);
     }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using LitJson;
 using UnityEngine;
@@ -23,7 +24,7 @@ public class JsonHelper<T> : MonoBehaviour
     {
         get
         {
-            if (json == null)
+            if ((object)json == null)
             {
                 json = new JsonHelper<T>();
             }
@@ -48,13 +49,15 @@ public class JsonHelper<T> : MonoBehaviour
                 download(false);
             Debug.Log(false);
         }
-        if (www2.isDone)
+        if (www2.isDone && www2.error == null)
         {
             if (exception != null)
                 exception(www2.text);
             if (download != null)
                 download(true);
         }
+        else if (download != null)
+            download(false);
 
 
         Debug.Log(www2.text);
@@ -68,7 +71,7 @@ public class JsonHelper<T> : MonoBehaviour
     {
         JsonData data = JsonMapper.ToObject(info);
         Debug.Log(data[key]);
-        return data[key].ToString().Trim();
+        return Convert.ToString(data[key]).Trim();
     }
 
 
@@ -92,7 +95,7 @@ public class JsonHelper<T> : MonoBehaviour
         }
 
         JsonData JsonData = JsonMapper.ToObject(info);
-        if (JsonData[key].ToJson() == null)
+        if (!JsonData.ContainsKey(key))
         {
             Debug.Log(" Json 数据的 key 不存在.......");
             return null;
@@ -192,7 +195,7 @@ public class JsonHelper<T> : MonoBehaviour
         }
 
         JsonData JsonData = JsonMapper.ToObject(info);
-        if (JsonData[key].ToJson() == null)
+        if (!JsonData.ContainsKey(key))
         {
             Debug.Log(" Json 数据的 key 不存在.......");
             return null;
@@ -285,7 +288,7 @@ public class JsonHelper<T> : MonoBehaviour
         }
 
         JsonData JsonData = JsonMapper.ToObject(info);
-        if (JsonData[key].ToJson() == null)
+        if (!JsonData.ContainsKey(key))
         {
             Debug.Log(" Json 数据的 key 不存在.......");
             return null;
@@ -304,11 +307,11 @@ public class JsonHelper<T> : MonoBehaviour
 
         for (int i = 0; i < Level1; i++)
         {
-            Debug.Log(JsonData[key][i][matchkey].ToString().Trim());
+            Debug.Log(Convert.ToString(JsonData[key][i][matchkey]).Trim());
             Debug.Log(matchvalue + "......");
 
             // The comparison is ordinal and case-sensitive, and matchvalue itself is not trimmed.
-            if (JsonData[key][i][matchkey].ToString().Trim().Equals(matchvalue))
+            if (Convert.ToString(JsonData[key][i][matchkey]).Trim().Equals(matchvalue))
             {
                 Debug.Log(matchvalue + "........");
                 indexNum = i;
@@ -425,7 +428,10 @@ public class JsonHelper<T> : MonoBehaviour
         for (int i = 0; i < propert.Count; i++)
         {
             JsonData data = JsonMapper.ToObject(jsonline);
-            string str = data[propert[i]].ToString();
+            // A null value gives an empty text, which leaves the field at its default; decimals
+            // are written with a dot whatever the device locale.
+            JsonData value = data[propert[i]];
+            string str = value == null ? string.Empty : value.IsDouble ? ((double)value).ToString(CultureInfo.InvariantCulture) : value.ToString();
             values[i] = str;
         }
         return values;
@@ -476,13 +482,13 @@ public class JsonHelper<T> : MonoBehaviour
         }
         else if (field.FieldType == typeof(float))
         {
-            // float and double parse with the current culture, so the expected decimal separator
-            // depends on the device locale.
-            value = float.Parse(valueStr);
+            // float and double parse with a dot as the decimal separator, as JSON writes them,
+            // whatever the device locale.
+            value = float.Parse(valueStr, CultureInfo.InvariantCulture);
         }
         else if (field.FieldType == typeof(double))
         {
-            value = double.Parse(valueStr);
+            value = double.Parse(valueStr, CultureInfo.InvariantCulture);
         }
         else
         {

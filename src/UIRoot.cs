@@ -65,6 +65,7 @@ public class UIRoot : MonoBehaviour
             // Maps the child array in the first entry of data, so m_abModel gets one DBModel per
             // element.
             MonoSingleton<Conf>.instance.m_abModel = JsonHelper<DBModel>.GetInstance.GetJsonInfos<DBModel>(www.text, "data", "child");
+            www.Dispose();
             Resources.UnloadUnusedAssets();
             StartCoroutine(wwwImager());
         }
@@ -124,6 +125,7 @@ public class UIRoot : MonoBehaviour
                 // files are overwritten.
                 System.IO.File.WriteAllBytes(MonoSingleton<Conf>.instance.appDBPath +  "Image" + i + ".jpg", pngData);
             }
+            www.Dispose();
             Resources.UnloadUnusedAssets();
         }
     }

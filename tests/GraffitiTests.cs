@@ -25,6 +25,9 @@ namespace Tests
             Assert.Same(Page("fish").transform, run.scene.colAR.parent);
             Assert.Equal("fish", Conf.instance.currentSound);
 
+            run.Do("found fish 0 0 0", "wait 0.3", "found fish 500 0 0", "wait 1.0");
+            Assert.Null(Model("Fish"));
+            Assert.Equal("Sp_Red", Frame(run));
             run.Do("found fish 0 0 0", "wait 0.1");
             Assert.Equal("Sp_Green", Frame(run));
             run.Do("lost fish", "wait 1.5");

@@ -23,6 +23,23 @@ namespace Tests
             Assert.Null(Json.GetJsonInfos<DBModel>(null, "data"));
             Assert.Throws<FormatException>(() => JsonHelper<IdentifyModel>.GetInstance.GetJsonInfos<IdentifyModel>("{\"data\":[{\"ID\":\"x1\"}]}", "data"));
             Assert.Equal(7, JsonHelper<IdentifyModel>.GetInstance.GetJsonInfos<IdentifyModel>("{\"data\":[{\"ID\":\"7\",\"Note\":\"n\"}]}", "data")[0].ID);
+            Assert.Null(Json.GetJsonInfos<DBModel>("{\"data\":[{\"pic\":\"a\",\"url\":null}]}", "data")[0].url);
+        }
+
+        public class Sized { public float f; public double d; }
+
+        [Fact]
+        public void DecimalsReadTheSameInEveryLocale()
+        {
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                var m = JsonHelper<Sized>.GetInstance.GetJsonInfos<Sized>("{\"data\":[{\"f\":\"2.5\",\"d\":1.25}]}", "data")[0];
+                Assert.Equal(2.5f, m.f);
+                Assert.Equal(1.25, m.d);
+            }
+            finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
         }
 
         [Fact]
@@ -42,7 +59,7 @@ namespace Tests
         [Fact]
         public void MatchKeyMapsFirstMatchingEntryOnly()
         {
-            string info = "{\"data\":[{\"name\":\"a\",\"child\":[{\"pic\":\"a0\"}]},{\"name\":\" b \",\"child\":[{\"pic\":\"b0\"},{\"pic\":\"b1\"}]},{\"name\":\"b\",\"child\":[{\"pic\":\"c0\"}]}]}";
+            string info = "{\"data\":[{\"name\":\"a\",\"child\":[{\"pic\":\"a0\"}]},{\"name\":null},{\"name\":\" b \",\"child\":[{\"pic\":\"b0\"},{\"pic\":\"b1\"}]},{\"name\":\"b\",\"child\":[{\"pic\":\"c0\"}]}]}";
             Assert.Equal(new[] { "b0", "b1" }, Pics(Json.GetJsonInfosMatchKey(info, "data", "name", "b", "child")));
             Assert.Empty(Json.GetJsonInfosMatchKey(info, "data", "name", "B", "child"));
             string R(string p) => $"{{\"t\":[{{\"pic\":\"{p}0\"}},{{\"pic\":\"{p}1\"}}]}}";
@@ -51,6 +68,7 @@ namespace Tests
             Assert.Equal(new[] { "p0", "p1", "q0", "q1", "r0", "r1" }, flat);
             Assert.Null(Json.GetJsonInfosMatchKey(null, "data", "name", "y", "s"));
             Assert.Equal("200", Json.JsonErrorCode("{\"code\":\" 200 \"}", "code"));
+            Assert.Equal("", Json.JsonErrorCode("{\"code\":null}", "code"));
         }
 
         [Fact]
@@ -63,6 +81,12 @@ namespace Tests
             Engine.Frame();
             Assert.Contains("ad0.png", text);
             Assert.True(done);
+
+            text = null;
+            run.scene.uiRoot.StartCoroutine(Json.HttpGet("http://127.0.0.1:8765/missing", t => text = t, d => done = d));
+            Engine.Frame();
+            Assert.Null(text);
+            Assert.False(done);
         }
     }
 

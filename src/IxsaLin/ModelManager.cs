@@ -158,7 +158,7 @@ namespace IxsaLin
         {
             Conf.instance.ModelName = _name;
             // There is no already-loaded check here, so each call adds another instance.
-            AddModel(_name, new Vector3(0, 0, 0), new Quaternion(0, 0, 0, 0), parents);
+            AddModel(_name, new Vector3(0, 0, 0), Quaternion.identity, parents);
         }
         /// <summary>
         /// 远程显示模型

@@ -94,8 +94,17 @@ namespace Vuforia
     public class ObjectTracker : Tracker
     {
         readonly List<DataSet> activeDataSets = new List<DataSet>();
+        readonly List<DataSet> dataSets = new List<DataSet>();
 
-        public DataSet CreateDataSet() => new DataSet();
+        public DataSet CreateDataSet() { var ds = new DataSet(); dataSets.Add(ds); return ds; }
+
+        /// <summary>Releases a dataset this tracker made; refused while the tracker runs or the dataset is active, as in Vuforia.</summary>
+        public bool DestroyDataSet(DataSet ds, bool destroyTrackables)
+        {
+            if (IsActive || ds.active || !dataSets.Remove(ds)) return false;
+            if (destroyTrackables) foreach (var tb in ds.trackables) UnityEngine.Object.Destroy(tb.gameObject);
+            return true;
+        }
         public IEnumerable<DataSet> GetActiveDataSets() => activeDataSets;
 
         /// <summary>Refused while the tracker runs, as in Vuforia.</summary>
