@@ -98,13 +98,9 @@ namespace Vuforia
 
         public DataSet CreateDataSet() { var ds = new DataSet(); dataSets.Add(ds); return ds; }
 
-        /// <summary>Releases a dataset this tracker made; refused while the tracker runs or the dataset is active, as in Vuforia.</summary>
-        public bool DestroyDataSet(DataSet ds, bool destroyTrackables)
-        {
-            if (IsActive || ds.active || !dataSets.Remove(ds)) return false;
-            if (destroyTrackables) foreach (var tb in ds.trackables) UnityEngine.Object.Destroy(tb.gameObject);
-            return true;
-        }
+        /// <summary>Releases a dataset this tracker made, keeping its page objects; refused while the tracker runs or the dataset is active, as in Vuforia.</summary>
+        public bool DestroyDataSet(DataSet ds, bool destroyTrackables) => !IsActive && !ds.active && dataSets.Remove(ds);
+
         public IEnumerable<DataSet> GetActiveDataSets() => activeDataSets;
 
         /// <summary>Refused while the tracker runs, as in Vuforia.</summary>
