@@ -93,7 +93,7 @@ public class AtlasController : MonoSingleton<AtlasController> {
             tb.gameObject.transform.parent = m_parent;
 
             int value = MonoSingleton<ScanConnection>.instance.GetClassifValue(tb.TrackableName);
-            MonoSingleton<Conf>.instance.IdentifyList.Add(tb.gameObject, MonoSingleton<ScanConnection>.instance.GetClassifValue(tb.TrackableName));
+            MonoSingleton<Conf>.instance.IdentifyList.Add(tb.gameObject, value);
             tb.gameObject.SetActive(false);
             tb.GetComponent<ImageTargetBehaviour>().enabled = false;
 

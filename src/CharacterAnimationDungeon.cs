@@ -4,10 +4,6 @@ public class CharacterAnimationDungeon : MonoBehaviour
 {
     CharacterController cc;
     Animator anim;
-    public CharacterAnimationDungeon()
-    {
-    }
-  
     // Use this for initialization
     void Start()
     {

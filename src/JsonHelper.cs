@@ -451,7 +451,7 @@ public class JsonHelper<T> : MonoBehaviour
             if (fields[i] == null)
                 continue;
 
-            if (string.IsNullOrEmpty(values[i].ToString().Trim()))
+            if (string.IsNullOrEmpty(values[i].Trim()))
                 continue;
             try
             {

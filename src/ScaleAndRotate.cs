@@ -23,7 +23,6 @@ public class ScaleAndRotate : MonoBehaviour
             // Each pixel of finger travel rotates one degree. A horizontal drag yaws around world
             // down, and a vertical drag pitches around world right.
             transform.Rotate(Vector3.down * deltaPos1.x, Space.World);
-            Vector3 dir = Vector3.right * deltaPos1.y;
             transform.Rotate(Vector3.right * deltaPos1.y, Space.World);
             return;
         }

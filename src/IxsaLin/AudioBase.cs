@@ -13,7 +13,7 @@ namespace IxsaLin
         private void Awake()
         {
             // Left null when this GameObject has no AudioSource component.
-            _audiosource = transform.GetComponent<AudioSource>() as AudioSource;
+            _audiosource = transform.GetComponent<AudioSource>();
         }
     }
 }

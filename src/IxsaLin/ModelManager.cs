@@ -29,9 +29,6 @@ namespace IxsaLin
         //储存加载后的名字和预制体
         [HideInInspector]
         public Dictionary<GameObject, string> _AllLoadedModel = new Dictionary<GameObject, string>();
-        public ModelManager()
-        {
-        }
         //远程加载
         #region
         /// <summary>
@@ -158,7 +155,7 @@ namespace IxsaLin
         {
             Conf.instance.ModelName = _name;
             // There is no already-loaded check here, so each call adds another instance.
-            AddModel(_name, new Vector3(0, 0, 0), Quaternion.identity, parents);
+            AddModel(_name, Vector3.zero, Quaternion.identity, parents);
         }
         /// <summary>
         /// 远程显示模型
@@ -169,7 +166,6 @@ namespace IxsaLin
         /// <param name="parents">父节点</param>
         public void ShowModel(string _name, Vector3 Pos ,Quaternion rotation , Transform parents = null)
         {
-            Conf.instance.ModelName = _name;
             Conf.instance.ModelName = _name;
             AddModel(_name, Pos, rotation, parents);
         }

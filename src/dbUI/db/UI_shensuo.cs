@@ -71,7 +71,7 @@ namespace dbUI.db
 				MonoSingleton<CameraMode>.instance.ChangeCamera(true);
 				// The rotation is reset only when switching back with ChangeCamera(true). The
 				// other branch leaves the camera's rotation as it was.
-				MonoSingleton<Conf>.instance.ArCam.transform.rotation = Quaternion.Euler(0, 0, 0);
+				MonoSingleton<Conf>.instance.ArCam.transform.rotation = Quaternion.identity;
 				m_check = _CheckEnum.One;
 			}
 

@@ -5,10 +5,6 @@ namespace dbUI.db
 {
 	public class dbBinder
 	{
-		public dbBinder()
-		{
-		}
-		
 		/// <summary>
 		/// This must run before any object from the db package is created. Otherwise CreateObject
 		/// returns a plain GComponent and the typed casts in CreateInstance fail.
