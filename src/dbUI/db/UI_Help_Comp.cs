@@ -26,7 +26,7 @@ namespace dbUI.db
             m_Help_graffiti_btn = (GButton)GetChild("Help_graffiti_btn");
             m_Help_product_btn = (GButton)GetChild("Help_product_btn");
             m_Help_preview_btn = (GButton)GetChild("Help_preview_btn");
-            m_Help_graffiti_btn.onClick.Add(GraffitiOnClcik);
+            m_Help_graffiti_btn.onClick.Add(GraffitiOnClick);
             m_Help_product_btn.onClick.Add(ProductOnClick);
             m_Help_preview_btn.onClick.Add(PreviewOnClick);
         }
@@ -34,7 +34,7 @@ namespace dbUI.db
         /// <summary>
         /// Graffiti is the last help page, so its button closes the overlay.
         /// </summary>
-        void GraffitiOnClcik(EventContext context)
+        void GraffitiOnClick(EventContext context)
         {
             visible = false;
             Dispose();

@@ -13,7 +13,7 @@ namespace dbUI.db
         public GButton m_left_btn;
         public GButton m_right_btn;
         public GList m_list;
-        private int i;
+        private int pageIndex;
         public static UI_Help_Component CreateInstance()
         {
             return (UI_Help_Component)UIPackage.CreateObject("db", "Help_Component");
@@ -30,34 +30,34 @@ namespace dbUI.db
             m_left_btn = (GButton)GetChild("n6");
             m_right_btn = (GButton)GetChild("n7");
             m_list = (GList)GetChild("n2");
-            m_close_btn.onClick.Add(CloseOnClcik);
-            m_left_btn.onClick.Add(LeftOnClcik);
-            m_right_btn.onClick.Add(RightOnClcik);
+            m_close_btn.onClick.Add(CloseOnClick);
+            m_left_btn.onClick.Add(LeftOnClick);
+            m_right_btn.onClick.Add(RightOnClick);
         }
-        void CloseOnClcik(EventContext context)
+        void CloseOnClick(EventContext context)
         {
             Dispose();
         }
-        void LeftOnClcik(EventContext context)
+        void LeftOnClick(EventContext context)
         {
             // The index is clamped to 0..3, so the list is treated as holding four pages. It
             // starts at 0.
-            i--;
-            if (i <= 0)
+            pageIndex--;
+            if (pageIndex <= 0)
             {
-                i = 0;
+                pageIndex = 0;
             }
             // The true argument makes the scroll animate.
-            m_list.ScrollToView(i,true);
+            m_list.ScrollToView(pageIndex,true);
         }
-        void RightOnClcik(EventContext context)
+        void RightOnClick(EventContext context)
         {
-            i++;
-            if (i >= 3)
+            pageIndex++;
+            if (pageIndex >= 3)
             {
-                i = 3;
+                pageIndex = 3;
             }
-            m_list.ScrollToView(i,true);
+            m_list.ScrollToView(pageIndex,true);
         }
     }
 }

@@ -58,12 +58,12 @@ namespace dbUI.db
             // later launches skip it.
             if (Conf.instance.GetFirstLogin()==0)
             {
-                Timers.inst.StartCoroutine(GetJson());                
+                Timers.inst.StartCoroutine(ShowHelp());                
             }
             Conf.instance.SetFirstLogin(1);
             AudioManager.Instance.PlayMusic("chanping", "Audio", Conf.instance.BackgroundVolume, true);
         }
-        IEnumerator GetJson()
+        IEnumerator ShowHelp()
         {
             // CreateUI runs this constructor before its caller assigns Conf.instance.com. Waiting
             // one frame makes the overlay attach to this menu instead of the page it replaced.

@@ -28,10 +28,10 @@ namespace dbUI.db{
 			m_wechat_btn = (GButton)GetChild("wechat_btn");
 			m_photo_component = (GComponent)GetChild("n10");
 			m_ggraph = (GGraph)m_photo_component.GetChild("n5");
-			m_close_btn.onClick.Add (CloseOnClcik);
-			m_friend_btn.onClick.Add (FriendOnClcik);
-			m_webo_btn.onClick.Add (WeBoOnClcik);
-			m_wechat_btn.onClick.Add (WeChatOnClcik);
+			m_close_btn.onClick.Add (CloseOnClick);
+			m_friend_btn.onClick.Add (FriendOnClick);
+			m_webo_btn.onClick.Add (WeiboOnClick);
+			m_wechat_btn.onClick.Add (WeChatOnClick);
 
 			// The image is only replaced when a screenshot exists. With a null
 			// ScreenshotManager._texture2D the graph keeps its authored content.
@@ -46,17 +46,17 @@ namespace dbUI.db{
 
 		}
 
-		void WeChatOnClcik(EventContext context){
+		void WeChatOnClick(EventContext context){
 			// Every share target receives the saved file path, not the in-memory texture.
 			ShareHelper.ShareHelper.instance.WeChat (ScreenshotManager._GPath);
 		}
-		void WeBoOnClcik(EventContext context){
+		void WeiboOnClick(EventContext context){
 			ShareHelper.ShareHelper.instance.SinaWeibo (ScreenshotManager._GPath);
 		}
-		void FriendOnClcik(EventContext context){
+		void FriendOnClick(EventContext context){
 			ShareHelper.ShareHelper.instance.WeChatMoment(ScreenshotManager._GPath);
 		}
-		void CloseOnClcik(EventContext context){
+		void CloseOnClick(EventContext context){
 			// Closing disposes the panel, so each screenshot opens a new one.
 			Dispose ();
 		}

@@ -73,13 +73,13 @@ namespace dbUI.db{
 			m_back_btn.onClick.Add (BackOnClick);
 			m_up_btn.onClick.Add (ShenSuoOnClick);
 			m_picture_btn.onClick.Add (PictureOnClick);
-			m_max_btn.onClick.Add (MacOnClick);
+			m_max_btn.onClick.Add (MaxOnClick);
 			m_min_btn.onClick.Add (MinOnClick);
 			m_collection_btn.onClick.Add (CollectionOnClick);
 			m_sound_btn.onClick.Add (SoundOnClick);
 			m_main_left_btn.onClick.Add (LeftOnClick);
 			m_main_right_btn.onClick.Add (RightOnClick);
-			m_model_close_btn.onClick.Add (ModelCoseOnClick);
+			m_model_close_btn.onClick.Add (ModelCloseOnClick);
 			m_video_btn.onClick.Add (VideoOnClick);
 
 
@@ -91,7 +91,7 @@ namespace dbUI.db{
 				GetTexture.instance.isProjection = false;
 				IxsaLin.ModelManager.instance.DeleteAllObject ();
 				IxsaLin.ModelManager.instance.ResShowModel(ScanConnection.instance.objpreview[0].M_Name ,"Prefab/ProductPrefab/",null);
-				// This is the same pose that ModelCoseOnClick restores for llq and product.
+				// This is the same pose that ModelCloseOnClick restores for llq and product.
 				Conf.instance.ArCam.transform.position = new Vector3(0,94,-655);
 				Conf.instance.ArCam.transform.rotation = Quaternion.identity;
 				IxsaLin.AudioManager.Instance.PlayMusic ("texiao", "Audio", false);
@@ -180,7 +180,7 @@ namespace dbUI.db{
 		/// area comes back in every mode except llq. Graffiti also restarts the render texture and
 		/// uses camera height 45 instead of 94.
 		/// </summary>
-		void ModelCoseOnClick(EventContext context){
+		void ModelCloseOnClick(EventContext context){
 			IxsaLin.ModelManager.instance.DeleteAllObject ();
 			m_model_close_btn.visible = false;
 			m_back_btn.visible = true;
@@ -213,17 +213,17 @@ namespace dbUI.db{
 		/// This index into objpreview is shared by the left and right buttons. It starts at 0,
 		/// which matches the model shown on entry in llq mode.
 		/// </summary>
-		int i;
+		int previewIndex;
 		void RightOnClick(EventContext context){
-			// Clamped at the last index. With Count 3, repeated clicks stay at i = 2 and reload
-			// that model. objpreview must not be empty.
-			if (i >= ScanConnection.instance.objpreview.Count-1) {
-				i = ScanConnection.instance.objpreview.Count-1;
+			// Clamped at the last index. With Count 3, repeated clicks stay at previewIndex = 2
+			// and reload that model. objpreview must not be empty.
+			if (previewIndex >= ScanConnection.instance.objpreview.Count-1) {
+				previewIndex = ScanConnection.instance.objpreview.Count-1;
 			} else {
-				i+=1;
+				previewIndex+=1;
 			}
 			IxsaLin.ModelManager.instance.DeleteAllObject ();
-			IxsaLin.ModelManager.instance.ResShowModel(ScanConnection.instance.objpreview[i].M_Name ,"Prefab/ProductPrefab/",null);
+			IxsaLin.ModelManager.instance.ResShowModel(ScanConnection.instance.objpreview[previewIndex].M_Name ,"Prefab/ProductPrefab/",null);
 			// Stopping before playing makes each switch restart the "texiao" effect.
 			IxsaLin.AudioManager.Instance.StopAudio ("texiao");
 			IxsaLin.AudioManager.Instance.PlayMusic ("texiao", "Audio", false);
@@ -233,13 +233,13 @@ namespace dbUI.db{
 		}
 
 		void LeftOnClick(EventContext context){
-			if (i <=0) {
-				i = 0;
+			if (previewIndex <=0) {
+				previewIndex = 0;
 			} else {
-				i-=1;
+				previewIndex-=1;
 			}
 			IxsaLin.ModelManager.instance.DeleteAllObject ();
-			IxsaLin.ModelManager.instance.ResShowModel(ScanConnection.instance.objpreview[i].M_Name ,"Prefab/ProductPrefab/",null);
+			IxsaLin.ModelManager.instance.ResShowModel(ScanConnection.instance.objpreview[previewIndex].M_Name ,"Prefab/ProductPrefab/",null);
 
 			IxsaLin.AudioManager.Instance.StopAudio ("texiao");
 			IxsaLin.AudioManager.Instance.PlayMusic ("texiao", "Audio", false);
@@ -291,8 +291,8 @@ namespace dbUI.db{
 			if(Conf.instance.ModelName!=null){
 				if(GameObject.Find(Conf.instance.ModelName) != null){
 					if(GameObject.Find(Conf.instance.ModelName).GetComponentInChildren<ParticleScaler>()!=null){
-						ParticleScaler dd = GameObject.Find(Conf.instance.ModelName).GetComponentInChildren<ParticleScaler>();
-						dd.particleScale -= 20;
+						ParticleScaler scaler = GameObject.Find(Conf.instance.ModelName).GetComponentInChildren<ParticleScaler>();
+						scaler.particleScale -= 20;
 					}
 				}
 			}
@@ -303,12 +303,12 @@ namespace dbUI.db{
 		/// Each click raises particleScale by 20, with no upper bound here. The same existence
 		/// checks apply as for the minus button.
 		/// </summary>
-		void MacOnClick(EventContext context){
+		void MaxOnClick(EventContext context){
 			if(Conf.instance.ModelName!=null){
 				if(GameObject.Find(Conf.instance.ModelName) != null){
 					if(GameObject.Find(Conf.instance.ModelName).GetComponentInChildren<ParticleScaler>()!=null){
-						ParticleScaler dd = GameObject.Find(Conf.instance.ModelName).GetComponentInChildren<ParticleScaler>();
-						dd.particleScale += 20;
+						ParticleScaler scaler = GameObject.Find(Conf.instance.ModelName).GetComponentInChildren<ParticleScaler>();
+						scaler.particleScale += 20;
 					}
 				}
 			}

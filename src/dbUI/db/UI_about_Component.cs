@@ -17,12 +17,12 @@ namespace dbUI.db{
 		{
 			base.ConstructFromXML(xml);
 			m_close_btn = (GButton)GetChild("close_btn");
-			m_close_btn.onClick.Add (CloseOnClcik);
+			m_close_btn.onClick.Add (CloseOnClick);
 		}
 		/// <summary>
 		/// Closing disposes the panel, so reopening must create it anew.
 		/// </summary>
-		void CloseOnClcik(EventContext context){
+		void CloseOnClick(EventContext context){
 			Dispose ();
 		}
 	}

@@ -31,7 +31,7 @@ namespace dbUI.db{
 			m_db_skip = (GButton)GetChild("db_skip");
 			_text = (GTextField)m_db_skip.GetChild ("n4");
 			_textGTextField = (GTextField)GetChild ("n8");
-			m_db_skip.onClick.Add (ShipOnClick);
+			m_db_skip.onClick.Add (SkipOnClick);
 			Debug.Log (Conf.instance.GetFirstLogin ());
 			Conf.instance.msg = "进入广告页面";
 			m_db_list.SetVirtual ();
@@ -66,7 +66,7 @@ namespace dbUI.db{
 		/// <summary>
 		/// The label shows 3S, 2S and 1S at 1, 2 and 3 seconds, and the screen switches at about 4
 		/// s. Each check ends the coroutine once the user has skipped. The final call relies on
-		/// ShipOnClick's own guard.
+		/// SkipOnClick's own guard.
 		/// </summary>
 		IEnumerator SkipWaitTimer()
 		{
@@ -80,10 +80,10 @@ namespace dbUI.db{
 			if (_skipped) yield break;
 			_text.text = 1 + "S";
 			yield return new WaitForSeconds (1);
-			ShipOnClick ();
+			SkipOnClick ();
 		}
 
-		void ShipOnClick(){
+		void SkipOnClick(){
 			if (_skipped) return;
 			_skipped = true;
 			Conf.instance.panel.packageName = "db";

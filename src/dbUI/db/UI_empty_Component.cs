@@ -22,7 +22,7 @@ namespace dbUI.db{
 			m_don_empty_btn = (GButton)GetChild("don_empty_btn");
 			// Both buttons behave the same: they open update_Component over the current UI and
 			// hide this prompt.
-			m_don_empty_btn.onClick.Add (EmptyOnClcik);
+			m_don_empty_btn.onClick.Add (DonEmptyOnClick);
 			m_empty_btn.onClick.Add (EmptyOnClick);
 
 
@@ -36,7 +36,7 @@ namespace dbUI.db{
 			// The prompt is hidden but stays in the tree; it is not disposed.
 			visible = false;
 		}
-		void EmptyOnClcik(EventContext context){
+		void DonEmptyOnClick(EventContext context){
 			GComponent gcom = UIPackage.CreateObject(
 				"db", "update_Component").asCom;
 			gcom.SetSize(GRoot.inst.width, GRoot.inst.height);

@@ -43,13 +43,13 @@ namespace dbUI.db
 
 			// These handlers are added in ConstructFromXML, which runs once for each instance
 			// created from the package.
-			m_play_btn.onClick.Add(PlayOnCLick);
-			m_video_btn.onClick.Add(VideoOnCLick);
-			m_fanzhuan_btn.onClick.Add(FanZhuanOnCLick);
-			m_info_btn.onClick.Add(InfoOnCLick);
+			m_play_btn.onClick.Add(PlayOnClick);
+			m_video_btn.onClick.Add(VideoOnClick);
+			m_fanzhuan_btn.onClick.Add(FanZhuanOnClick);
+			m_info_btn.onClick.Add(InfoOnClick);
 		}
 
-		private void InfoOnCLick(EventContext context)
+		private void InfoOnClick(EventContext context)
 		{
 			GComponent window = UIPackage.CreateObject("db", "Help_Component").asCom;
 			window.SetSize(GRoot.inst.width, GRoot.inst.height);
@@ -59,7 +59,7 @@ namespace dbUI.db
 			MonoSingleton<Conf>.instance.com.AddChild(window);
 		}
 
-		private void FanZhuanOnCLick(EventContext context)
+		private void FanZhuanOnClick(EventContext context)
 		{
 			if (m_check == _CheckEnum.One)
 			{
@@ -77,7 +77,7 @@ namespace dbUI.db
 
 		}
 
-		private void VideoOnCLick(EventContext context)
+		private void VideoOnClick(EventContext context)
 		{
 			if (m_Videocheck == _CheckEnum.One)
 			{
@@ -98,7 +98,7 @@ namespace dbUI.db
 
 		}
 
-		private void PlayOnCLick(EventContext context)
+		private void PlayOnClick(EventContext context)
 		{
 			ShareRecHelper.ShareRecHelper.instance.ShowViewCenter();
 			Debug.Log("打开视频中心");

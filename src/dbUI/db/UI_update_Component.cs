@@ -29,14 +29,14 @@ namespace dbUI.db
 			m_move_video_btn = (GButton)GetChild("move_video_btn");
 			m_close_btn = (GButton)GetChild("close_btn");
 			// Every button except video closes this panel. The video centre opens on top of it.
-			m_close_btn.onClick.Add(CloseOnClcik);
+			m_close_btn.onClick.Add(CloseOnClick);
 			m_more_update_btn.onClick.Add(UpdateOnClick);
 			m_more_cache_btn.onClick.Add(CacheOnClick);
 			m_more_help_btn.onClick.Add(HelpOnClick);
 			m_move_video_btn.onClick.Add(VideoOnClick);
 		}
 
-		private void CloseOnClcik(EventContext context)
+		private void CloseOnClick(EventContext context)
 		{
 			Dispose();
 		}
