@@ -11,7 +11,7 @@ public class AtlasController : MonoSingleton<AtlasController> {
 
     /// <summary>
     /// First call loads and activates the database; later calls ignore path and only restart the
-    /// tracker until DestoryDataSet clears m_ds. A failed load clears m_ds, so the next call tries
+    /// tracker until DestroyDataSet clears m_ds. A failed load clears m_ds, so the next call tries
     /// again.
     /// </summary>
     public void GetDataSet(string path)
@@ -59,7 +59,7 @@ public class AtlasController : MonoSingleton<AtlasController> {
         tracker.Start();
     }
 
-    public void DestoryDataSet() {
+    public void DestroyDataSet() {
         ObjectTracker tracker = TrackerManager.Instance.GetTracker<ObjectTracker>();
         tracker.Stop();
         var datasets = tracker.GetActiveDataSets();
@@ -84,8 +84,8 @@ public class AtlasController : MonoSingleton<AtlasController> {
     public IEnumerator SetAtlasOn() {
         MonoSingleton<Conf>.instance.IdentifyList.Clear();
 
-        var nTarbs = TrackerManager.Instance.GetStateManager().GetTrackableBehaviours();
-        foreach (var tb in nTarbs)
+        var trackables = TrackerManager.Instance.GetStateManager().GetTrackableBehaviours();
+        foreach (var tb in trackables)
         {
             tb.gameObject.name = tb.TrackableName;
             tb.gameObject.AddComponent<DefaultTrackableEventHandler>();

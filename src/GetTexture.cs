@@ -41,7 +41,7 @@ public class GetTexture : MonoSingleton<GetTexture>
     public Material Sp_Red;
 
     // True while a capture waits, so LateUpdate can still cancel it when the page leaves the frame.
-    private bool find;
+    private bool captureWaiting;
     public bool isProjection;
 
     public string Name;
@@ -74,7 +74,7 @@ public class GetTexture : MonoSingleton<GetTexture>
 
         if (isProjection)
         {
-            if (isTrackingFound || find)
+            if (isTrackingFound || captureWaiting)
             {
                 if (CheckInsideScreen())
                 {
@@ -86,7 +86,7 @@ public class GetTexture : MonoSingleton<GetTexture>
                     // starts once the tracked page is back inside.
                     StopAllCoroutines();
                     isTrackingFound = true;
-                    find = false;
+                    captureWaiting = false;
                 }
             }
         }
@@ -98,7 +98,7 @@ public class GetTexture : MonoSingleton<GetTexture>
         // while this one waits. It is still false at the report below unless tracking is found
         // again meanwhile.
         isTrackingFound = false;
-        find = true;
+        captureWaiting = true;
         // Trigger autofocus is the fallback when continuous autofocus is refused.
         if (!Vuforia.CameraDevice.Instance.SetFocusMode(
             Vuforia.CameraDevice.FocusMode.FOCUS_MODE_CONTINUOUSAUTO))
@@ -114,7 +114,7 @@ public class GetTexture : MonoSingleton<GetTexture>
         yield return new WaitForEndOfFrame();
         yield return new WaitForEndOfFrame();
         yield return new WaitForEndOfFrame();
-        find = false;
+        captureWaiting = false;
         _targetObj.SetActive(false);
 
         ModelManager.instance.ResShowModelMat(Name, "Prefab/ColARPrefab/", GetRenderTexture(), null);
@@ -134,7 +134,7 @@ public class GetTexture : MonoSingleton<GetTexture>
     public void OnTrackingLost(string _Name)
     {
         isTrackingFound = false;
-        find = false;
+        captureWaiting = false;
         Name = _Name;
         _targetObj.SetActive(false);
     }

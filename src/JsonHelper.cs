@@ -455,7 +455,7 @@ public class JsonHelper<T> : MonoBehaviour
                 continue;
             try
             {
-                AnaylsePropertValue<T0>(segkitem, fields[i], values[i]);
+                AnalysePropertValue<T0>(segkitem, fields[i], values[i]);
             }
             catch
             {
@@ -467,7 +467,7 @@ public class JsonHelper<T> : MonoBehaviour
         return segkitem;
     }
 
-    public void AnaylsePropertValue<T0>(T0 obj, FieldInfo field, string valueStr)
+    public void AnalysePropertValue<T0>(T0 obj, FieldInfo field, string valueStr)
     {
         object value = null;
 

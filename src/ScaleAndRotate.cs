@@ -45,11 +45,11 @@ public class ScaleAndRotate : MonoBehaviour
 
 
         //计算老的两点距离和新的两点间距离，变大要放大模型，变小要缩放模型
-        float oldDistance1 = Vector2.Distance(oldTouch1.position, oldTouch2.position);
-        float newDistance1 = Vector2.Distance(newTouch1_1.position, newTouch2.position);
+        float oldDistance = Vector2.Distance(oldTouch1.position, oldTouch2.position);
+        float newDistance = Vector2.Distance(newTouch1_1.position, newTouch2.position);
 
         //两个距离之差，为正表示放大手势， 为负表示缩小手势
-        float offset = newDistance1 - oldDistance1;
+        float offset = newDistance - oldDistance;
 
         //放大因子， 一个像素按 0.01倍来算(100可调整)
         float scaleFactor = offset / 100;

@@ -67,7 +67,7 @@ public class UIRoot : MonoBehaviour
             MonoSingleton<Conf>.instance.m_abModel = JsonHelper<DBModel>.GetInstance.GetJsonInfos<DBModel>(www.text, "data", "child");
             www.Dispose();
             Resources.UnloadUnusedAssets();
-            StartCoroutine(wwwImager());
+            StartCoroutine(DownloadImages());
         }
         // Reachability is read again after any request has finished, so the notice shows the state
         // at that moment.
@@ -106,7 +106,7 @@ public class UIRoot : MonoBehaviour
     /// 获取云图片保存到本地
     /// </summary>
     /// <returns></returns>
-    IEnumerator wwwImager()
+    IEnumerator DownloadImages()
     {
         // Downloads run one after another, each waiting for the previous one.
         for (int i = 0; i < MonoSingleton<Conf>.instance.m_abModel.Length; i++)

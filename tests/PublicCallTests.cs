@@ -183,7 +183,7 @@ namespace Tests
             File.WriteAllText(file, "<QCARConfig><Tracking><ImageTarget name=\"extra\" size=\"10 10\"/></Tracking></QCARConfig>");
             var atlas = MonoSingleton<AtlasController>.instance;
             var tracker = TrackerManager.Instance.GetTracker<ObjectTracker>();
-            atlas.DestoryDataSet();
+            atlas.DestroyDataSet();
             Assert.Empty(tracker.GetActiveDataSets());
 
             atlas.GetDataSet("file://" + file);
@@ -203,7 +203,7 @@ namespace Tests
             Assert.True(page.ReportStatus(TrackableBehaviour.Status.TRACKED));
             Assert.Single(tracker.GetActiveDataSets());
 
-            atlas.DestoryDataSet();
+            atlas.DestroyDataSet();
             Assert.False(page.ReportStatus(TrackableBehaviour.Status.TRACKED));
             atlas.GetDataSet(file);
             Assert.Equal(2, Resources.FindObjectsOfTypeAll<TrackableBehaviour>().Count(t => t.TrackableName == "extra"));
